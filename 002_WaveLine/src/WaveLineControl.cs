@@ -71,7 +71,7 @@ namespace WaveLine
         {
             if (!Dispatcher.CheckAccess())
             {
-                Dispatcher.Invoke(() => { dataPos = pos; });
+                Dispatcher.Invoke(() => SetDatPos(pos));
                 return;
             }
             dataPos = pos;
