@@ -159,10 +159,15 @@ namespace TimeLine
             Point p2 = new Point(x2, y);
 
             // ----- Calc Timestep in pixels -----
+            // An empty series, as SetTimeSeries or Remove can leave, has no scale and no marks.
+            if (_TimeSeries.Count == 0)
+            {
+                return;
+            }
             TimeSpan min = _TimeSeries.Min(x => x.time);
             TimeSpan max = _TimeSeries.Max(x => x.time);
-            // If all times are equal, range is zero and pX becomes NaN or infinite. Example: times
-            // 0s, 30s, 60s on width 210 give lineWidht 200, so 30s lands at x = 105.
+            // If all times are equal, range is zero and every mark is drawn at the left end. Example:
+            // times 0s, 30s, 60s on width 210 give lineWidht 200, so 30s lands at x = 105.
             double range = max.Subtract(min).TotalSeconds;
 
             // ----- Draw Markers -----
@@ -171,7 +176,7 @@ namespace TimeLine
             {
                 if (z.visible)
                 {
-                    double pX = z.time.Subtract(min).TotalSeconds / range * lineWidht + x1;
+                    double pX = range > 0 ? z.time.Subtract(min).TotalSeconds / range * lineWidht + x1 : x1;
                     p1 = new Point(pX, y);
                     p2 = new Point(pX, y - TimeLineControl.cMarkerLength);
                     if (z.selected)
