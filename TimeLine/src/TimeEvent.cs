@@ -15,7 +15,7 @@ namespace TimeLine
         /// </summary>
         public Rect rc;
 
-        public TimeEvent() : base()
+        public TimeEvent()
         {
         }
     }

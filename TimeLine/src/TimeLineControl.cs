@@ -29,7 +29,6 @@ namespace TimeLine
         const double cMarkerLength = 10;
 
         public TimeLineControl()
-            : base()
         {
             this.Background = Brushes.White;
             demo = false;
