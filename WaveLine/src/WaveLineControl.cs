@@ -122,9 +122,9 @@ namespace WaveLine
             // At most WAVE_VISIBLE_SAMPLES bars are drawn, starting at dataPos. The loop also
             // stops at the end of the list, so the right side stays blank near the end of the
             // data.
-            var e = dataPos + WAVE_VISIBLE_SAMPLES;
+            var end = dataPos + WAVE_VISIBLE_SAMPLES;
             var stepIndex = 0;
-            for (var i = dataPos; i < _wavData.Count && i < e; ++i)
+            for (var i = dataPos; i < _wavData.Count && i < end; ++i)
             {
                 double xstep = step * stepIndex + x1;
                 firstPoint = new Point(xstep, y);
